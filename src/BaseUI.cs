@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BaseUI : MonoBehaviour {
+    public void Init()
+    {
+    }
+}
