@@ -104,9 +104,9 @@ public class Game
     public void Play(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length > 1 && "wait" == words[0])
+        if (words.Length > 1 && "wait" == words[0] && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
         {
-            Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+            Wait(seconds);
             return;
         }
         int.TryParse(words.ElementAtOrDefault(1), out int index);

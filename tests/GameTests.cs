@@ -65,17 +65,23 @@ public class GameTests
     }
 
     /// <summary>
+    /// The clue image that shows the chapter's clue of event order n.
+    /// </summary>
+    static int ClueImage(int n)
+    {
+        Clue clue = SceneLogic.Instance.CurChapter.cluesIndice.Select(c => Data.clues[c]).First(c => c.index == n);
+        return Array.FindIndex(game.inference.clueImgs, img => img.enabled && (img.texture.name == clue.activedSpName || img.texture.name == clue.deactivedSpName));
+    }
+
+    /// <summary>
     /// Clicks the shown clues in the order the events happened; returns what the last click printed.
     /// </summary>
     static string InOrder()
     {
         string printed = "";
-        Chapter chapter = SceneLogic.Instance.CurChapter;
-        for (int n = 1; n <= chapter.validClueCount; n++)
+        for (int n = 1; n <= SceneLogic.Instance.CurChapter.validClueCount; n++)
         {
-            Clue clue = chapter.cluesIndice.Select(c => Data.clues[c]).First(c => c.index == n);
-            int image = Array.FindIndex(game.inference.clueImgs, img => img.enabled && (img.texture.name == clue.activedSpName || img.texture.name == clue.deactivedSpName));
-            printed = Do("clue " + image);
+            printed = Do("clue " + ClueImage(n));
         }
         return printed;
     }
@@ -170,9 +176,7 @@ public class GameTests
         Assert.Equal(3, screen.Split('\n').Count(line => line.Contains("_亮")));
         Assert.Contains("text intro: 找出美美的经历,按照发生顺序点击。", screen);
 
-        Chapter chapter = SceneLogic.Instance.CurChapter;
-        Clue first = Data.clues[chapter.cluesIndice.First(c => Data.clues[c].index == 1)];
-        int image = Array.FindIndex(game.inference.clueImgs, img => img.texture.name == first.activedSpName);
+        int image = ClueImage(1);
         screen = Do("clue " + image);
         Assert.Contains("sound: 文字片段点击消失 (once)", screen);
         Assert.DoesNotContain("image clue" + image, screen);
@@ -189,10 +193,7 @@ public class GameTests
         ToResearch();
         Do("item 0", "leave");
         Assert.Contains("text intro: 调查物品，唤起美美的回忆。", game.Screen());
-        Clue second = Data.clues[SceneLogic.Instance.CurChapter.cluesIndice.First(c => Data.clues[c].index == 2)];
-        int image = Array.FindIndex(game.inference.clueImgs, img => img.texture.name == second.deactivedSpName);
-
-        string screen = Do("clue " + image, "wait 1");
+        string screen = Do("clue " + ClueImage(2), "wait 1");
         Assert.Contains("sound: 女鬼尖叫 (once)", screen);
         Assert.Contains("image jumpScare RGBA(0.96, 0.00, 0.00", screen);
         Assert.Contains("image item0: 相册_已调查", screen);
