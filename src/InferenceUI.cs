@@ -187,14 +187,14 @@ public class InferenceUI : MonoBehaviour {
     }
 
     /// <summary>
-    /// Fisher–Yates shuffle in place. Random.value can reach 1.0, which makes r equal i and would
-    /// index one past the range.
+    /// Fisher–Yates shuffle in place. Random.Range with ints leaves out its upper end, so r stays
+    /// below i.
     /// </summary>
     private T[] Shuffle<T>(T[] array)
     {
         for (int i = array.Length; i > 1; i--)
         {
-            int r = (int)(UnityEngine.Random.value * (i));
+            int r = UnityEngine.Random.Range(0, i);
             T temp = array[r];
             array[r] = array[i - 1];
             array[i - 1] = temp;

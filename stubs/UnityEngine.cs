@@ -179,6 +179,11 @@ namespace UnityEngine
         /// From 0 to 1, both included, as the engine gives.
         /// </summary>
         public static float value { get { return (float)random.NextDouble(); } }
+
+        /// <summary>
+        /// From min up to max, max left out.
+        /// </summary>
+        public static int Range(int min, int max) { return random.Next(min, max); }
     }
 
     public static class Debug
