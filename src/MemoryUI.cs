@@ -55,8 +55,7 @@ public class MemoryUI : MonoBehaviour
             womanBgImg.material.SetFloat("_Mask", SceneLogic.Instance.curModuleType == SceneLogic.ModuleType.Chapter ? 1 : 0);
             curBgImg = womanBgImg;
             canResponse = false;
-            // canResponse is overwritten to true at the end of Init anyway, so input is not
-            // blocked during the blur.
+            // Input stays off until the blur has finished.
             grayMaskController.GoBlur(0.3f, 1, () => { canResponse = true; });
 
             mIndexArray = chapter.femaleMemoriesIndice;
@@ -91,7 +90,7 @@ public class MemoryUI : MonoBehaviour
         }
         curTexIndex = 0;
         text.text = curMemoryData.textPieces[curTexIndex];
-        canResponse = true;
+        canResponse = !isWomanRecall;
     }
 
     public void OnScreenBtnCall()

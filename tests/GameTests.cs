@@ -138,7 +138,7 @@ public class GameTests
     public void Prologue_ShowsAPieceAClickThenFadesToBlackIntoChapterOnesResearch()
     {
         Fresh();
-        Do("start");
+        Do("start", "wait 0.5");
         Assert.Contains("text text: 深夜，我和丈夫在客厅里摊开了召唤纸。 / 我们的手叠在一起，握住同一支笔。", Do("memory"));
         Assert.Contains("text text: 笔尖自己动了起来。", Do("memory", "memory"));
         Recall();
