@@ -88,6 +88,11 @@ public class FadeBg : MonoBehaviour
                 if (null != endClb)
                 {
                     endClb();
+                    // The end callback started a new fade: that fade runs from the next frame.
+                    if (goFade)
+                    {
+                        return;
+                    }
                 }
             }
 
