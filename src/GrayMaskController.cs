@@ -36,7 +36,7 @@ public class GrayMaskController : MonoBehaviour {
     /// A duration of zero or less becomes 0.1 so the progress division never divides by zero.
     /// Starts from the current "_Size" value, so a reversal mid-blur does not jump.
     /// </summary>
-    public void GoBlur(float duraiton_, float dir_, Action callback_)
+    public void GoBlur(float duration_, float dir_, Action callback_)
     {
         if (!hasInit)
         {
@@ -44,11 +44,10 @@ public class GrayMaskController : MonoBehaviour {
         }
 
         timeStamp = Time.timeSinceLevelLoad;
-        duration = duraiton_ <= 0 ? 0.1f : duraiton_;
+        duration = duration_ <= 0 ? 0.1f : duration_;
         goBlur = true;
         callback = callback_;
-        float curData = blurMat.GetFloat(pSizeID);
-        from = curData;
+        from = blurMat.GetFloat(pSizeID);
         to = dir_ > 0 ? 3 : 0;
     }
 
