@@ -48,14 +48,14 @@ public class InferenceUI : MonoBehaviour {
             if (i < chapter.cluesIndice.Length)
             {
 
-                Clue data1 = clueDatas[cur_clues[i]];
+                Clue clueData = clueDatas[cur_clues[i]];
 
-                if (data1 != null)
+                if (clueData != null)
                 {
                     bool hasFound = false;
                     for (int j = 0; j < SceneLogic.Instance.curItemList.Count; j++)
                     {
-                        if (SceneLogic.Instance.curItemList[j].itemIndex == data1.itemIndex)
+                        if (SceneLogic.Instance.curItemList[j].itemIndex == clueData.itemIndex)
                         {
                             hasFound = SceneLogic.Instance.curItemList[j].active;
                             // correct stays true only if every clue's item has been activated. An
@@ -66,19 +66,18 @@ public class InferenceUI : MonoBehaviour {
 
                     if (hasFound)
                     {
-                        clueImgs[i].texture = SceneLogic.Instance.GetTexture(data1.activedSpName); 
+                        clueImgs[i].texture = SceneLogic.Instance.GetTexture(clueData.activedSpName); 
                         clueImgs[i].SetNativeSize();
                     }
                     else
                     {
-                        clueImgs[i].texture = SceneLogic.Instance.GetTexture(data1.deactivedSpName); 
+                        clueImgs[i].texture = SceneLogic.Instance.GetTexture(clueData.deactivedSpName); 
                         clueImgs[i].SetNativeSize();
                     }
 
                     // Clues are stacked 85 units apart, so clue i sits at 340 − 85i above the
                     // panel.
-                    var offset = new Vector3(0, 5, 0);
-                    offset.Scale(new Vector3(0, i * 17, 0));
+                    var offset = new Vector3(0, i * 85, 0);
                     clueImgs[i].gameObject.transform.position = (gameObject.transform.position + new Vector3(0, 340, 0) - offset);
 
                     clueImgs[i].gameObject.GetComponent<ShakeController>().ShakeWord();
