@@ -22,7 +22,7 @@ public class MemoryUI : MonoBehaviour
     public Text text;
     public AudioSource audioSource;
 
-    int curTexIndex;
+    int curTextIndex;
     int[] mIndexArray;
     int curMemoryIndex;
     Memory curMemoryData;
@@ -88,8 +88,8 @@ public class MemoryUI : MonoBehaviour
         {
             curBgImg.texture = SceneLogic.Instance.GetTexture(curMemoryData.bg);
         }
-        curTexIndex = 0;
-        text.text = curMemoryData.textPieces[curTexIndex];
+        curTextIndex = 0;
+        text.text = curMemoryData.textPieces[curTextIndex];
         canResponse = !isWomanRecall;
     }
 
@@ -97,23 +97,23 @@ public class MemoryUI : MonoBehaviour
     {
         if(canResponse)
         {
-            curTexIndex++;
-            if (curTexIndex < curMemoryData.textPieces.Length)
+            curTextIndex++;
+            if (curTextIndex < curMemoryData.textPieces.Length)
             {
-                text.text += ("\n" + curMemoryData.textPieces[curTexIndex]);
+                text.text += ("\n" + curMemoryData.textPieces[curTextIndex]);
             }
             else
             {
                 if (curMemoryIndex < mIndexArray.Length - 1)
                 {
                     curMemoryIndex++;
-                    curTexIndex = 0;
+                    curTextIndex = 0;
                     curMemoryData = SceneLogic.Instance.dataCenter.memories[mIndexArray[curMemoryIndex]];
                     if (!isWomanRecall)
                     {
                         curBgImg.texture = SceneLogic.Instance.GetTexture(curMemoryData.bg);
                     }
-                    text.text = curMemoryData.textPieces[curTexIndex];
+                    text.text = curMemoryData.textPieces[curTextIndex];
                 }
                 else
                 {
