@@ -79,10 +79,9 @@ public class SceneLogic {
         int[] items = dataCenter.chapters[curChapterIndex].itemsIndice;
         for(int i = 0, iLen = items.Length; i < iLen; i++)
         {
-            int data = items[i];
             var curItem = new CurrentItem();
             curItem.active = false;
-            curItem.itemIndex = data;
+            curItem.itemIndex = items[i];
             curItemList.Add(curItem);
         }
     }
